@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class Tombstone_Icon : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject _activeIcon;
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+    public void Activate(bool value)
+    {
+        _activeIcon.SetActive(value);
+    }
+}

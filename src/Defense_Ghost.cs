@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class Defense_Ghost : MonoBehaviour
+{
+    private SpriteRenderer spriteRenderer;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+        spriteRenderer = GetComponent<SpriteRenderer>();
+
+        int temp = (int)((this.transform.position.y - .2f) * 100);
+        spriteRenderer.sortingOrder = -temp;
+
+        if(this.transform.position.y > 4.0f){
+            Destroy(this.gameObject);
+        }
+    }
+}
