@@ -55,6 +55,8 @@ public class Enemy_Spawn_Manager : MonoBehaviour
         {
             StartCoroutine(SpawnRoutine_Raider());
             StartCoroutine(SpawnRoutine_Archer());
+            StartCoroutine(SpawnRoutine_Robber());
+            StartCoroutine(SpawnRoutine_Knight());
             nextWave = Time.time + waveRate;
         }
     }
