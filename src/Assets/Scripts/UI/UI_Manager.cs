@@ -230,7 +230,7 @@ public class UI_Manager : MonoBehaviour
         {
             playerHealth = playerHealth + _value;
 
-            if(playerHealth < 0) //player dies
+            if(playerHealth <= 0) //player dies
             {
                 playerHealth = 0;
                 gameOver = true;
