@@ -46,6 +46,8 @@ public class GameOverTests
             Assert.True(Scenes.gameOverImage.activeSelf && Scenes.restartText.activeSelf);
             Assert.Equal(time, Game.Text("Time_Text"));
 
+            Game.Press(KeyCode.Escape);
+            Game.Press(KeyCode.Escape);
             Game.Press(KeyCode.R);
             Host.Step();
             Assert.Equal("EndlessMode", SceneManager.GetActiveScene().name);
@@ -69,6 +71,9 @@ public class GameOverTests
         Host.Run(2f);
         Assert.True(Scenes.gameOverImage.activeSelf);
         Assert.Equal(time, Game.Text("Time_Text"));
+        Game.Press(KeyCode.Escape);
+        Game.Press(KeyCode.Escape);
+        Assert.False(Scenes.pauseMenu.activeSelf);
     }
 
     [Fact]

@@ -13,6 +13,7 @@ public class GameManager : MonoBehaviour
     private UI_Manager _UI_Manager;
     float winTime;
     float roundTime = 150f;
+    int statusBeforePause; // status that Resume returns to
 
     public int GameStatus
     {
@@ -70,7 +71,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        if(_UI_Manager._intruderCount >= _UI_Manager._intruderMax) // Secondary way of triggering
+        if(gameStatus != 2 && _UI_Manager._intruderCount >= _UI_Manager._intruderMax) // Secondary way of triggering
             GameOver();
     }
     public void GameOver()
@@ -88,12 +89,13 @@ public class GameManager : MonoBehaviour
     {
         _UI_Manager.PauseGame();
         Time.timeScale = 0f;
+        statusBeforePause = gameStatus;
         gameStatus = 2;
     }
     public void Resume()
     {
         _UI_Manager.ResumeGame();
         Time.timeScale = 1f;
-        gameStatus = 0;
+        gameStatus = statusBeforePause;
     }
 }
