@@ -202,26 +202,26 @@ public class UI_Manager : MonoBehaviour
 
     void LateUpdate() 
     {
-        Vector3Int mousepos = gridLayout.WorldToCell(_player.transform.position);
-        _highlight.transform.position = gridLayout.CellToWorld(mousepos);
+        Vector3Int playerCell = gridLayout.WorldToCell(_player.transform.position);
+        _highlight.transform.position = gridLayout.CellToWorld(playerCell);
     }
 
     void SpawnBatCave()
     {        
-        Vector3Int mousepos = gridLayout.WorldToCell(_player.transform.position);
-        batcaveClone = Instantiate(bat_cave, gridLayout.CellToWorld(mousepos), Quaternion.identity);
+        Vector3Int playerCell = gridLayout.WorldToCell(_player.transform.position);
+        batcaveClone = Instantiate(bat_cave, gridLayout.CellToWorld(playerCell), Quaternion.identity);
     }
 
     void SpawnTombstone()
     {
-        Vector3Int mousepos = gridLayout.WorldToCell(_player.transform.position);
-        tombstoneClone = Instantiate(tombstone, gridLayout.CellToWorld(mousepos), Quaternion.identity);
+        Vector3Int playerCell = gridLayout.WorldToCell(_player.transform.position);
+        tombstoneClone = Instantiate(tombstone, gridLayout.CellToWorld(playerCell), Quaternion.identity);
     }
 
     void SpawnWall()
     {
-        Vector3Int mousepos = gridLayout.WorldToCell(_player.transform.position);
-        wallClone = Instantiate(wall, gridLayout.CellToWorld(mousepos), Quaternion.identity);
+        Vector3Int playerCell = gridLayout.WorldToCell(_player.transform.position);
+        wallClone = Instantiate(wall, gridLayout.CellToWorld(playerCell), Quaternion.identity);
     }
 
     public void PlayerHealthUpdate (int _value) 
