@@ -30,7 +30,7 @@ public class Player_Manager : MonoBehaviour
         set { isDead = value; }
     }
 
-    private Animator Animator;
+    private Animator animator;
     public static readonly string[] staticDirections = { "Static N", "Static NW", "Static W", "Static SW", "Static S", "Static SE", "Static E", "Static NE" };
     public static readonly string[] runDirections = { "Run N", "Run NW", "Run W", "Run SW", "Run S", "Run SE", "Run E", "Run NE" };
     private int lastDirection = 0;
@@ -43,7 +43,7 @@ public class Player_Manager : MonoBehaviour
         canAttack = true;
         _UI_Manager = GameObject.Find("UI_Manager").GetComponent<UI_Manager>();
         playerRigidbody = GetComponent<Rigidbody2D>();
-        Animator = GetComponent<Animator>();
+        animator = GetComponent<Animator>();
         spriteRenderer = GetComponent<SpriteRenderer>();
     }
 
@@ -145,7 +145,7 @@ public class Player_Manager : MonoBehaviour
         isDead = true;
         PlayerStopMove();
         StopAttack();
-        Animator.Play("Player_Death");
+        animator.Play("Player_Death");
     }
     public void SetDirection(Vector2 direction)
     {
@@ -162,7 +162,7 @@ public class Player_Manager : MonoBehaviour
                 directionArray = runDirections;
                 lastDirection = DirectionToIndex(direction, 8);
             }
-            Animator.Play(directionArray[lastDirection]);
+            animator.Play(directionArray[lastDirection]);
         }
     }
     public static int DirectionToIndex(Vector2 dir, int sliceCount)
@@ -212,7 +212,7 @@ public class Player_Manager : MonoBehaviour
     public IEnumerator ThrowAttack()
     {
         attacking = true;
-        Animator.Play("Player_Throwing");
+        animator.Play("Player_Throwing");
         yield return new WaitForSeconds(0.3f);
 
         Fire();
