@@ -10,7 +10,7 @@ public class Bone_Thrown : MonoBehaviour
             Destroy(this.gameObject);
         }
         spriteRenderer = GetComponent<SpriteRenderer>();
-        int temp = (int)(this.transform.position.y * 100);
-        spriteRenderer.sortingOrder = -temp;
+        int newSortingOrder = (int)(this.transform.position.y * 100);
+        spriteRenderer.sortingOrder = -newSortingOrder;
     }
 }

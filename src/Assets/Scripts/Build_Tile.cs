@@ -20,8 +20,8 @@ public class Build_Tile : MonoBehaviour
         void Update()
     {
         spriteRenderer = GetComponent<SpriteRenderer>();
-        int temp = (int)((this.transform.position.y + 1.0f) * 100);
-        spriteRenderer.sortingOrder = -temp;
+        int newSortingOrder = (int)((this.transform.position.y + 1.0f) * 100);
+        spriteRenderer.sortingOrder = -newSortingOrder;
     }
 
     private void OnTriggerEnter2D(Collider2D other){

@@ -10,8 +10,8 @@ public class Defense_Bat : MonoBehaviour
             Destroy(this.gameObject);
         }
         spriteRenderer = GetComponent<SpriteRenderer>();
-        int temp = (int)((this.transform.position.y - .3f) * 100);
-        spriteRenderer.sortingOrder = -temp;
+        int newSortingOrder = (int)((this.transform.position.y - .3f) * 100);
+        spriteRenderer.sortingOrder = -newSortingOrder;
     }
 
     private void OnTriggerEnter2D(Collider2D other){

@@ -28,8 +28,8 @@ public class Defense_Batcave : MonoBehaviour
     {
         spriteRenderer = GetComponent<SpriteRenderer>();
 
-        int temp = (int)((this.transform.position.y + .4f) * 100.0f);
-        spriteRenderer.sortingOrder = -temp;
+        int newSortingOrder = (int)((this.transform.position.y + .4f) * 100.0f);
+        spriteRenderer.sortingOrder = -newSortingOrder;
     }
 
     void Update()

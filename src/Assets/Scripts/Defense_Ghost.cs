@@ -12,8 +12,8 @@ public class Defense_Ghost : MonoBehaviour
     {
         spriteRenderer = GetComponent<SpriteRenderer>();
 
-        int temp = (int)((this.transform.position.y - .2f) * 100);
-        spriteRenderer.sortingOrder = -temp;
+        int newSortingOrder = (int)((this.transform.position.y - .2f) * 100);
+        spriteRenderer.sortingOrder = -newSortingOrder;
 
         if(this.transform.position.y > 4.0f){
             Destroy(this.gameObject);

@@ -32,8 +32,8 @@ public class Defense_Tombstone : MonoBehaviour
         spriteRenderer = GetComponent<SpriteRenderer>();
         spriteRenderer.sprite = spriteArray[Random.Range(0, 3)];
 
-        int temp = (int)((this.transform.position.y + .2f) * 100.0f);
-        spriteRenderer.sortingOrder = -temp;
+        int newSortingOrder = (int)((this.transform.position.y + .2f) * 100.0f);
+        spriteRenderer.sortingOrder = -newSortingOrder;
     }
 
     void Update()

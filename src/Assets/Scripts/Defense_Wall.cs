@@ -16,8 +16,8 @@ public class Defense_Wall : MonoBehaviour
         spriteRenderer = GetComponent<SpriteRenderer>();
 
        spriteRenderer = GetComponent<SpriteRenderer>();
-        int temp = (int)((this.transform.position.y + .3f) * 100.0f);
-        spriteRenderer.sortingOrder = -temp;
+        int newSortingOrder = (int)((this.transform.position.y + .3f) * 100.0f);
+        spriteRenderer.sortingOrder = -newSortingOrder;
     }
 
     void Update()

@@ -58,8 +58,8 @@ public class Enemy_Graverobber : MonoBehaviour
     }
     void Update()
     {
-        int temp = (int)(this.transform.position.y * 100);
-        thisRenderer.sortingOrder = -temp;
+        int newSortingOrder = (int)(this.transform.position.y * 100);
+        thisRenderer.sortingOrder = -newSortingOrder;
         if(canMove && !isReturning){
             this.transform.Translate(new Vector3(-1.0f, -0.5f, 0f) * _speed * _speedModifier * Time.deltaTime);
         }
