@@ -14,8 +14,6 @@ public class Defense_Wall : MonoBehaviour
     void Start()
     {
         spriteRenderer = GetComponent<SpriteRenderer>();
-
-       spriteRenderer = GetComponent<SpriteRenderer>();
         int newSortingOrder = (int)((this.transform.position.y + .3f) * 100.0f);
         spriteRenderer.sortingOrder = -newSortingOrder;
     }

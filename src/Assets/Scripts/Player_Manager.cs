@@ -191,24 +191,6 @@ public class Player_Manager : MonoBehaviour
 
         return hashArray;
     }
-    public override int GetHashCode()
-    {
-        return base.GetHashCode();
-    }
-
-    public override bool Equals(object other)
-    {
-        return base.Equals(other);
-    }
-
-    public override string ToString()
-    {
-        return base.ToString();
-    }
-
-
-
-
     public IEnumerator ThrowAttack()
     {
         attacking = true;
