@@ -14,6 +14,11 @@ namespace UnityEngine
             this.y = y;
         }
 
+        public static Vector2 zero
+        {
+            get { return new Vector2(0f, 0f); }
+        }
+
         public static Vector2 up
         {
             get { return new Vector2(0f, 1f); }

@@ -99,8 +99,7 @@ public class Player_Manager : MonoBehaviour
         }
         else
         {
-            Vector2 movement = Vector2.ClampMagnitude(new Vector2(0, 0), 1) * movementSpeed;
-            SetDirection(movement);
+            SetDirection(Vector2.zero);
         }
     }
     public void PlayerStopMove()
@@ -160,7 +159,7 @@ public class Player_Manager : MonoBehaviour
             else
             {
                 directionArray = runDirections;
-                lastDirection = DirectionToIndex(direction, 8);
+                lastDirection = DirectionToIndex(direction, directionArray.Length);
             }
             animator.Play(directionArray[lastDirection]);
         }

@@ -164,7 +164,7 @@ public class UI_Manager : MonoBehaviour
         //Icons show whether each object can be built right now
         if (score >= _batCaveCost && (Time.time >= _batCaveNextBuild))
         {
-            batcaveRenderer.material.color = new Color(1f, 1f, 1f);
+            batcaveRenderer.material.color = Color.white;
         }
         else
         {
@@ -173,7 +173,7 @@ public class UI_Manager : MonoBehaviour
 
         if (score >= _tombstoneCost && (Time.time >= _tombstoneNextBuild))
         {
-            tombstoneRenderer.material.color = new Color(1f, 1f, 1f);
+            tombstoneRenderer.material.color = Color.white;
         }
         else
         {
@@ -182,7 +182,7 @@ public class UI_Manager : MonoBehaviour
 
         if (score >= _wallCost && (Time.time >= _wallNextBuild))
         {
-            wallRenderer.material.color = new Color(1f, 1f, 1f);
+            wallRenderer.material.color = Color.white;
         }
         else
         {
